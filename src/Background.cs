@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Background : MonoBehaviour
+{
+    private void Awake()
+    {
+        EventManager.SubscribeCameraMoved(TrackCameraMovement);
+    }
+
+    /// <summary>
+    /// Follows the camera on x only, so the backdrop stays behind the view as it scrolls.
+    /// </summary>
+    private void TrackCameraMovement(float xPosition)
+    {
+        transform.position = new Vector3(xPosition, transform.position.y, transform.position.z);
+    }
+}

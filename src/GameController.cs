@@ -51,6 +51,7 @@ public class GameController : MonoBehaviour
         // resume.
         Time.timeScale = 0f;
         SetView(PausePanel);
+        EventManager.TriggerGamePaused();
     }
 
     /// <summary>
@@ -90,6 +91,7 @@ public class GameController : MonoBehaviour
     {
         Time.timeScale = 1f;
         SetView(GamePanel);
+        EventManager.TriggerGameResumed();
     }
 
     public void QuitGame()

@@ -22,8 +22,8 @@ while (!quit && (line = Console.ReadLine()) != null)
         continue;
     string argument = words.Length == 2 ? words[1] : null;
     bool timed = float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) && seconds >= 0;
-    Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == argument);
-    if (words[0] == "click" && button != null)
+    Button button = null;
+    if (words[0] == "click" && (button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == argument)) != null)
     {
         button.onClick.Invoke();
         EngineHost.Frame();

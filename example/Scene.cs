@@ -203,18 +203,14 @@ internal class Scene
         return source;
     }
 
-    static Button Button(GameObject panel, string name, Action onClick)
-    {
-        var button = Make(name, panel.transform, 0f, 0f).AddComponent<Button>();
-        button.onClick.AddListener(onClick);
-        return button;
-    }
+    static void Button(GameObject panel, string name, Action onClick) =>
+        Make(name, panel.transform, 0f, 0f).AddComponent<Button>().onClick.AddListener(onClick);
 
     static void ViewSwitch(GameObject panel, string name, GameController.Views view, KeyCode key)
     {
-        var viewSwitch = Button(panel, name, null).gameObject.AddComponent<ViewSwitch>();
+        var viewSwitch = Make(name, panel.transform, 0f, 0f).AddComponent<ViewSwitch>();
         viewSwitch.View = view;
         viewSwitch.Key = key;
-        viewSwitch.GetComponent<Button>().onClick.AddListener(viewSwitch.ChangeView);
+        viewSwitch.gameObject.AddComponent<Button>().onClick.AddListener(viewSwitch.ChangeView);
     }
 }

@@ -91,7 +91,7 @@ namespace UnityEngine
     {
         public Vector2 offset;
 
-        internal virtual Vector2 extent => Vector2.zero;
+        internal virtual Vector2 extent => default;
 
         internal bool Overlaps(Collider2D other)
         {

@@ -7,6 +7,11 @@ public class Background : MonoBehaviour
         EventManager.SubscribeCameraMoved(TrackCameraMovement);
     }
 
+    private void OnDestroy()
+    {
+        EventManager.UnsubscribeCameraMoved(TrackCameraMovement);
+    }
+
     /// <summary>
     /// Follows the camera on x only, so the backdrop stays behind the view as it scrolls.
     /// </summary>

@@ -9,6 +9,11 @@ public class CameraFollow : MonoBehaviour
         EventManager.SubscribePlayerMoved(TrackPlayerMovement);
     }
 
+    private void OnDestroy()
+    {
+        EventManager.UnsubscribePlayerMoved(TrackPlayerMovement);
+    }
+
     /// <summary>
     /// Dead zone: the camera moves only when the player is more than xPositionFreedom from its x.
     /// </summary>

@@ -146,8 +146,9 @@ public class EnemyBehavior : MobBase
 
         direction = direction.normalized;
 
-        // Within 1 unit of the spawn point, the knight removes itself instead of stepping on.
-        if (Vector2.Distance(fleeSpawner.position, transform.position) > 1f)
+        // Within 1 unit of the spawn point's x at the necromancer's height, the knight removes
+        // itself instead of stepping on.
+        if (Vector2.Distance(fleePosition, transform.position) > 1f)
         {
             transform.position = transform.position + direction * fleeSpeed * Time.deltaTime;
         }
@@ -195,8 +196,8 @@ public class EnemyBehavior : MobBase
 
         direction = direction.normalized;
 
-        // Halts within 1 unit of the tower, measured on x and y.
-        if (Vector2.Distance(Tower.position, transform.position) > 1f)
+        // Halts within 1 unit of the tower's x at the necromancer's height.
+        if (Vector2.Distance(tower, transform.position) > 1f)
         {
             transform.position = transform.position + direction * Speed * Time.deltaTime;
         }

@@ -174,9 +174,9 @@ public class FighterZombie : MobBase
 
     void WanderAction()
     {
-        // Turns when the next step would pass maxRange or when |x| reaches wanderDistance.
-        // wanderDistance is measured from world x=0, not from spawnPosition.
-        if (((transform.position.x + facing*Speed*Time.deltaTime) > maxRange) || (System.Math.Abs(transform.position.x) >= wanderDistance))
+        // Turns when the next step would pass maxRange or when the distance from spawnPosition
+        // reaches wanderDistance.
+        if (((transform.position.x + facing*Speed*Time.deltaTime) > maxRange) || (System.Math.Abs(transform.position.x - spawnPosition) >= wanderDistance))
         {
             facing *= -1;
         }

@@ -34,7 +34,7 @@ public class GameController : MonoBehaviour
         //Check if Escape key has been pressed. Can reassign this to the Button in the inspector once we get that far. 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if(!PausePanel.activeInHierarchy)
+            if(GamePanel.activeInHierarchy)
             { 
                 PauseGame();
             }

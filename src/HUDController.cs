@@ -20,6 +20,10 @@ public class HUDController : MonoBehaviour
         EventManager.SubscribeGooLevelChanged(SetGooCount);
     }
 
+    private void OnDestroy() {
+        EventManager.UnsubscribeGooLevelChanged(SetGooCount);
+    }
+
     public void SetGooCount(int value) {
         GooLevelValue.text = value.ToString();
     }

@@ -31,6 +31,16 @@ public class LevelController : MonoBehaviour
         EventManager.SubscribeSunrise(FireRandomKnightBattleCry);
     }
 
+    private void OnDestroy()
+    {
+        EventManager.UnsubscribeSpawnFighterZombie(SpawnFighterZombie);
+        EventManager.UnsubscribeSeekEnemy(SeekEnemy);
+        EventManager.UnsubscribeMobRandomSoundRequest(CheckRandomMobSoundLimit);
+        EventManager.UnsubscribeMobRandomSoundComplete(CompleteRandomMobSound);
+        EventManager.UnsubscribeMobDeath(HandleKnightDeath);
+        EventManager.UnsubscribeSunrise(FireRandomKnightBattleCry);
+    }
+
     /// <summary>
     /// Caps concurrent random mob sounds at maxRandomMobSounds; a request over the cap is dropped,
     /// not queued.

@@ -20,6 +20,12 @@ public class MusicPlayer : MonoBehaviour
         PlayNightMusic();
     }
 
+    private void OnDestroy()
+    {
+        EventManager.UnsubscribeSunrise(PlayDayMusic);
+        EventManager.UnsubscribeSunset(PlayNightMusic);
+    }
+
     void PlayDayMusic()
     {
         nightLoop.Stop();
@@ -29,6 +35,8 @@ public class MusicPlayer : MonoBehaviour
 
     void PlayNightMusic()
     {
+        StopAllCoroutines();
+        dayIntro.Stop();
         dayLoop.Stop();
         nightLoop.Play();
     }
@@ -46,6 +54,7 @@ public class MusicPlayer : MonoBehaviour
     {
         dayIntro.Play();
         yield return new WaitForSeconds(dayIntroDuration);
+        nightLoop.Stop();
         dayLoop.Play();
     }
 

@@ -22,6 +22,11 @@ public class SpawnController : MonoBehaviour
         leftSpawner = GameObject.Find("LeftSpawn");
         rightSpawner = GameObject.Find("RightSpawn");
     }
+
+    void OnDestroy()
+    {
+        EventManager.UnsubscribeSunrise(StartNextWave);
+    }
 	
 	// Update is called once per frame
 	void Update()

@@ -13,7 +13,8 @@ public class JobTests : GameTest
     public void MenusSwitchPanelsAndMusic()
     {
         GameController game = scene.Game;
-        Assert.True(game.StartPanel.activeSelf);
+        Press(KeyCode.Escape);
+        Assert.True(game.StartPanel.activeSelf && !game.PausePanel.activeSelf);
         Assert.False(scene.Level.gameObject.activeSelf);
         Click("Credits");
         Assert.True(game.CreditPanel.activeSelf && !game.StartPanel.activeSelf);
@@ -160,6 +161,8 @@ public class JobTests : GameTest
     public void KnightsMarchAtSunriseFightAndFleeAtSunset()
     {
         StartGame();
+        foreach (GameObject spawn in GameObject.FindGameObjectsWithTag("Spawn"))
+            spawn.transform.position += Vector3.up * 2f;
         bool night = false;
         EventManager.SubscribeSunset(() => night = true);
         Walk(-1f, 2f);
@@ -191,17 +194,25 @@ public class JobTests : GameTest
     public void AFighterZombieChasesAndHitsTheNearestKnight()
     {
         StartGame();
-        var near = Object.Instantiate(scene.Knight, new Vector3(4f, Scene.Ground, 0f), Quaternion.identity);
-        var far = Object.Instantiate(scene.Knight, new Vector3(-6f, Scene.Ground, 0f), Quaternion.identity);
+        var near = Object.Instantiate(scene.Knight, new Vector3(12f, Scene.Ground, 0f), Quaternion.identity);
+        var far = Object.Instantiate(scene.Knight, new Vector3(-14f, Scene.Ground, 0f), Quaternion.identity);
         scene.Player.AddGoo(1);
         Press(KeyCode.Space);
         FighterZombie zombie = Assert.Single(All<FighterZombie>());
         EngineHost.Run(0.2f);
         Assert.True(X(zombie) > 0f);
         Assert.True(zombie.GetComponent<SpriteRenderer>().flipX);
-        RunUntil(() => near.CurrentHP < near.StartingHP, 3f);
+        RunUntil(() => near.CurrentHP < near.StartingHP, 6f);
         Assert.Equal(near.StartingHP - zombie.Damage, near.CurrentHP);
         Assert.Equal(far.StartingHP, far.CurrentHP);
+        // With no target left, it wanders on from where it lost the last one.
+        near.TakeDamage(scene.Player, near.CurrentHP);
+        far.TakeDamage(scene.Player, far.CurrentHP);
+        EngineHost.Run(near.DestroyDelay + 0.04f);
+        float lost = X(zombie);
+        Assert.True(lost > zombie.wanderDistance);
+        EngineHost.Run(1f);
+        Assert.True(System.Math.Abs(X(zombie) - lost) > 1f);
     }
 
     [Fact]

@@ -31,6 +31,26 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void DestroyedObjectsNoLongerHandleEvents()
+    {
+        StartGame();
+        Object.Destroy(scene.Level.gameObject);
+        Object.Destroy(scene.GooText.transform.parent.gameObject);
+        EngineHost.Frame();
+        EventManager.TriggerSunrise();
+        EventManager.TriggerSpawnFighterZombie();
+        EventManager.TriggerPlayerMoved(50f);
+        EventManager.TriggerCameraMoved(50f);
+        EventManager.TriggerGooLevelChanged(5);
+        EngineHost.Frame();
+        Assert.Empty(All<EnemyBehavior>());
+        Assert.DoesNotContain(scene.Level.knightBattleCry, cry => cry.isPlaying);
+        Assert.False(scene.Music.dayIntro.isPlaying);
+        Assert.Equal((0f, 0f), (X(scene.Camera), X(scene.Sky)));
+        Assert.Equal("0", scene.GooText.text);
+    }
+
+    [Fact]
     public void StructuresRebuildWithTheDeficitAndOnlyHealAtMaxLevel()
     {
         StartGame();

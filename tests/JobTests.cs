@@ -83,10 +83,13 @@ public class JobTests : GameTest
     [Fact]
     public void SpaceAtAGravestoneGivesOneGoo()
     {
+        // Graves 3 to 6 units out keep the player clear of the walls at ±8; a wall entered after
+        // the grave would become the target.
+        scene.Level.initialGravestoneRange = 7;
         StartGame(scene.Level.graveSpawnMultiplier);
         GravestoneController[] graves = All<GravestoneController>();
         Assert.Equal(scene.Level.graveSpawnMultiplier, graves.Length);
-        Assert.All(graves, g => Assert.InRange(System.Math.Abs(X(g)), 3f, 9f));
+        Assert.All(graves, g => Assert.InRange(System.Math.Abs(X(g)), 3f, 6f));
         Walk(1f, graves.Where(g => X(g) > 0).Min(X) / scene.Player.Speed);
         Press(KeyCode.Space);
         Assert.Equal("1", scene.GooText.text);

@@ -38,7 +38,6 @@ public class RuleTests : GameTest
         Object.Destroy(scene.GooText.transform.parent.gameObject);
         EngineHost.Frame();
         EventManager.TriggerSunrise();
-        EventManager.TriggerSpawnFighterZombie();
         EventManager.TriggerPlayerMoved(50f);
         EventManager.TriggerCameraMoved(50f);
         EventManager.TriggerGooLevelChanged(5);

@@ -250,10 +250,10 @@ public class EnemyBehavior : MobBase
         switch (state)
         {
             case STATE_IDLE:
-                animator.SetInteger("State", 0);
+                animator.SetInteger("State", STATE_IDLE);
                 break;
             case STATE_ATTACK:
-                animator.SetInteger("State", 1);
+                animator.SetInteger("State", STATE_ATTACK);
                 break;
             default:
                 break;

@@ -15,9 +15,7 @@ public abstract class MobBase : LevelObjectBase
     /// </summary>
     protected override void HPZero()
     {
-        var xPosition = transform.position.x;
-        var faction = ObjectFaction;
-        EventManager.TriggerMobDeath(xPosition, faction);
+        EventManager.TriggerMobDeath(transform.position.x, ObjectFaction);
         Destroyed = true;
         Kill();
     }
